@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using ZKWCryptoPlayerPrefs;
 
 /// <summary>
 /// Drives a tube game: panels, pipe recycling, brick and gem spawning, scoring, speed-up, revive

@@ -17,6 +17,7 @@ public class MainController : BaseController {
 
 	public void OnShare() {
 		Sound.instance.PlayButton (Sound.Button.Default);
+		StartCoroutine (DoShare ());
 	}
 
 	/// <summary>

@@ -1,6 +1,5 @@
 using UnityEngine;
 using Ad;
-using Sample;
 using System;
 
 
@@ -73,6 +72,7 @@ namespace Ad
 			ASCSDKInterface.Instance.OnVideoCallBack = VideoDelegate;
 			ASCSDKInterface.Instance.OnLoginSuc = LoginDelegate;
 			ASCSDKInterface.Instance.OnLogout = LoginOutDelegate;
+			ASCSDKInterface.Instance.OnPayCallBack = (status, productIndex) => PayDelegate (status);
 			SubmitGameData (3);
 		}
 		public void InitAds ()

@@ -1,0 +1,6 @@
+namespace Bravivio
+{
+    public class Reward
+    {
+    }
+}

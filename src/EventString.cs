@@ -1,0 +1,3 @@
+public class EventString {
+  public const string VIDEO_INFO = "VIDEO_INFO";
+}

@@ -1,0 +1,5 @@
+public class LevelController {
+  public static int GetCurrentLevel () {
+    return CPlayerPrefs.GetInt ("current_level", 1);
+  }
+}
