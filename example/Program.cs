@@ -38,7 +38,8 @@ public static class Program {
     if (w.Length == 0) return;
     switch (w [0]) {
       case "click":
-        Click (line.Trim ().Substring (5).Trim ());
+        // A click takes a frame, in which what it showed starts.
+        if (Click (line.Trim ().Substring (5).Trim ())) EngineLoop.Step ();
         break;
       case "left":
       case "right":
