@@ -11,7 +11,7 @@ namespace UnityEngine {
     public Quaternion localRotation { get; set; } = Quaternion.identity;
     public Vector3 localScale { get; set; } = Vector3.one;
 
-    public Transform parent { get { return parentT; } set { SetParent (value); } }
+    public Transform parent { get { return parentT; } }
     public int childCount { get { return children.Count; } }
     public Transform GetChild (int index) { return children [index]; }
 
