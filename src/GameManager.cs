@@ -48,6 +48,7 @@ public class GameManager : MonoBehaviour {
   private int ruby = 0;
   private bool rewarded = false;
   private bool secondChange = false;
+  private int creditedRuby = 0;
 
   public int Score {
     get { return score; }
@@ -137,7 +138,9 @@ public class GameManager : MonoBehaviour {
 
   public void StartGame () {
     // Gems carried over from the last crash are restored here; BackHome clears this key to 0.
+    // That crash already credited them.
     Ruby = PlayerPrefs.GetInt ("RePlayRuby");
+    creditedRuby = Ruby;
     Score = 0;
     rewarded = false;
     secondChange = false;
@@ -188,6 +191,8 @@ public class GameManager : MonoBehaviour {
   public void RePlayGame () {
 
     Ruby = 0;
+    creditedRuby = 0;
+    ResurrectionCount = 1;
     player.SuperStatus ();
     gameoverPanel.SetActive (false);
     continuePanel.SetActive (false);
@@ -229,8 +234,10 @@ public class GameManager : MonoBehaviour {
     }
     GPGSController.instance.ReportScore (Bravivio.Utils.GetBestScore ());
 
-    // The run's gems are credited on every game over, including ones that follow a revive.
-    CurrencyController.CreditBalance (ruby);
+    // Every game over, including ones that follow a revive or the countdown, credits only the
+    // run's gems not credited yet.
+    CurrencyController.CreditBalance (ruby - creditedRuby);
+    creditedRuby = ruby;
     gameOverBestTxt.text = "最高分 " + Bravivio.Utils.GetBestScore();
   }
 

@@ -63,6 +63,9 @@ public class Player : MonoBehaviour {
           }
         }
         lastPos = mousePos;
+      } else {
+        // A press whose frame FixedUpdate misses then starts without a stale position.
+        lastPos = null;
       }
       if (zAxis != 0) {
         transform.RotateAround (Vector3.zero, Vector3.forward, zAxis);

@@ -51,7 +51,8 @@ public class ShopPanel : MonoBehaviour {
         // Rebuilds on every reopen so the lists match whatever was written to preferences while
         // the panel was hidden.
         UpdateStatus();
-        // Undoes the dimming that VideoComplete applies when a video fails.
+        // Undoes the hiding and dimming that VideoComplete applies when a video fails.
+        WatchAdBtn.SetActive(true);
         WatchAdBtn.GetComponent<Image>().color = Color.white;
     }
 
@@ -336,7 +337,7 @@ public class ShopPanel : MonoBehaviour {
                 TextPrompt.Instance.ShowText(transform, "增加20金币");
                 break;
             case "FAILURE":
-                // OnEnable restores the colour but not the active state.
+                // OnEnable shows the button again and restores its colour.
                 WatchAdBtn.SetActive(false);
                 WatchAdBtn.GetComponent<Image>().color = new Color(0, 0, 0, 0.4f);
                 break;

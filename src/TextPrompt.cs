@@ -13,11 +13,11 @@ public class TextPrompt : MonoBehaviour {
     private void Awake()
     {
         Instance = this;
+        textComponent = GetComponent<Text>();
     }
 
     // Use this for initialization
     void Start () {
-        textComponent = GetComponent<Text>();
         // Parks the text off-screen until the first tip.
         GetComponent<RectTransform>().anchoredPosition = new Vector2(0, -10000);
     }

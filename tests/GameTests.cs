@@ -4,6 +4,7 @@ using System.Text.RegularExpressions;
 using Ad;
 using Bravivio;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 using Object = UnityEngine.Object;
@@ -37,6 +38,15 @@ public class GameTests : GameTest {
     Program.Drag (0.5f, 0.6f, 5);
     Assert.InRange (Program.Angle (Game.player.transform.position), -2, 2);
     Assert.True (Object.FindObjectsOfType (typeof (Rigidbody)).Length >= 10);
+
+    // After a lifted finger, a press at another x whose press frame no FixedUpdate saw does not
+    // jump the ball.
+    EngineLoop.Step ();
+    Input.mouseHeld = true;
+    Input.mousePosition = new Vector3 (Screen.width * 0.9f, Screen.height / 2f, 0);
+    EngineLoop.Step ();
+    Input.mouseHeld = false;
+    Assert.InRange (Program.Angle (Game.player.transform.position), -2, 2);
 
     // A drag in the top tenth of the screen is left to the buttons there.
     Input.mouseHeld = true;
@@ -133,19 +143,24 @@ public class GameTests : GameTest {
   [Fact]
   public void TheContinueOfferCountsDownAndEndsTheRunAtZero () {
     Load (0);
-    Crash ();
+    Click ("Play");
+    Game.Ruby = 2;
+    StepUntil (() => Game.gameoverPanel.activeSelf, 200);
     Assert.True (Shown ("ContinuePanel"));
     Assert.Equal ("5", Text ("Countdown"));
     EngineLoop.Step (60);
     Assert.Equal ("4", Text ("Countdown"));
     StepUntil (() => Text ("Countdown") == "0", 200);
     Assert.Equal (2, Regex.Matches (Log, "leaderboard: report score").Count);
+    Assert.Equal (2, CurrencyController.GetBalance ());
   }
 
   [Fact]
   public void ReviveWatchesAVideoAndBringsTheBallBackInvincibleAndBlinking () {
     Load (0);
-    Crash ();
+    Click ("Play");
+    Game.Ruby = 2;
+    StepUntil (() => Game.gameoverPanel.activeSelf, 200);
     Click ("Revive");
     EngineLoop.Step ();
     Assert.False (Shown ("ContinuePanel"));
@@ -160,6 +175,9 @@ public class GameTests : GameTest {
     EngineLoop.Step (40);
     Assert.NotEqual (alpha, ball.color.a);
     Assert.True (Game.IsPlaying ());
+    Game.OnCollectRuby ();
+    Game.OnPlayerBreak ();
+    Assert.Equal (3, CurrencyController.GetBalance ());
   }
 
   [Fact]
@@ -178,6 +196,9 @@ public class GameTests : GameTest {
     Assert.False (Shown ("ContinuePanel"));
     Game.OnPlayerBreak ();
     Assert.False (Shown ("ContinuePanel"));
+    Click ("Replay");
+    Game.OnPlayerBreak ();
+    Assert.True (Shown ("ContinuePanel"));
 
     Load (0, () => AdsSystem.GetInstance ().IsOpen = false);
     Click ("Play");
@@ -238,6 +259,13 @@ public class GameTests : GameTest {
     Game.Ruby = 4;
     Game.OnPlayerBreak ();
     Assert.Equal (4, PlayerPrefs.GetInt ("RePlayRuby"));
+    // Restarted without going home, the credited gems come back but are not credited again.
+    SceneManager.LoadScene (0);
+    EngineLoop.Step ();
+    Click ("Play");
+    Assert.Equal ("4", Text ("Gems"));
+    Game.OnPlayerBreak ();
+    Assert.Equal (4, CurrencyController.GetBalance ());
     GameManager before = Game;
     Click ("Home");
     Assert.Equal (0, PlayerPrefs.GetInt ("RePlayRuby"));

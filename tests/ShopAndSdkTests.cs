@@ -92,6 +92,10 @@ public class ShopAndSdkTests : GameTest {
     Assert.False (Shown ("WatchAd"));
     Assert.Equal (0.4f, Game.shopPanel.WatchAdBtn.GetComponent<Image> ().color.a, 3);
     Assert.Equal (20, CurrencyController.GetBalance ());
+    Click ("CloseShop");
+    Click ("Shop");
+    Assert.True (Shown ("WatchAd"));
+    Assert.Equal (1, Game.shopPanel.WatchAdBtn.GetComponent<Image> ().color.a);
   }
 
   [Fact]

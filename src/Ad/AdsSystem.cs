@@ -285,9 +285,8 @@ namespace Ad
 		/// </summary>
 		/// <returns>The time stamp seconds.</returns>
 		public string GetTimeStampSeconds() {
-			// Local-time seconds since the fixed reference date, with fraction, formatted by the
-			// current culture. One day after the reference gives "86400".
-			return (DateTime.Now - new System.DateTime(1997, 1, 1)).TotalSeconds.ToString();
+			// Whole UTC seconds since the Unix epoch.
+			return ((long)(DateTime.UtcNow - new System.DateTime(1970, 1, 1)).TotalSeconds).ToString();
 		}
 
 		// Update is called once per frame
