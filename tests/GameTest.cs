@@ -43,8 +43,9 @@ public abstract class GameTest : IDisposable {
   }
 
   // Every brick ring's gap lies out of the unsteered ball's way, so it crashes into the first one.
-  protected static void Crash () {
+  protected static void Crash (int gems = 0) {
     Click ("Play");
+    Game.Ruby = gems;
     StepUntil (() => Game.gameoverPanel.activeSelf, 200);
   }
 }

@@ -143,9 +143,7 @@ public class GameTests : GameTest {
   [Fact]
   public void TheContinueOfferCountsDownAndEndsTheRunAtZero () {
     Load (0);
-    Click ("Play");
-    Game.Ruby = 2;
-    StepUntil (() => Game.gameoverPanel.activeSelf, 200);
+    Crash (2);
     Assert.True (Shown ("ContinuePanel"));
     Assert.Equal ("5", Text ("Countdown"));
     EngineLoop.Step (60);
@@ -158,9 +156,7 @@ public class GameTests : GameTest {
   [Fact]
   public void ReviveWatchesAVideoAndBringsTheBallBackInvincibleAndBlinking () {
     Load (0);
-    Click ("Play");
-    Game.Ruby = 2;
-    StepUntil (() => Game.gameoverPanel.activeSelf, 200);
+    Crash (2);
     Click ("Revive");
     EngineLoop.Step ();
     Assert.False (Shown ("ContinuePanel"));
@@ -237,9 +233,7 @@ public class GameTests : GameTest {
   [Fact]
   public void ReplayStartsAgainInvincibleAfterASecondAndAHalf () {
     Load (0);
-    Click ("Play");
-    Game.Ruby = 2;
-    StepUntil (() => Game.gameoverPanel.activeSelf, 200);
+    Crash (2);
     Click ("Replay");
     Assert.Equal ("0", Text ("Gems"));
     Assert.Equal ("0", Text ("Score"));
