@@ -97,7 +97,7 @@ public class GameManager : MonoBehaviour {
     leaderboardBtn.SetActive (false);
     rateBtn.SetActive (false);
 
-    int indexBarr = Bravivio.Utils.GetCurrBg ();
+    int bgIndex = Bravivio.Utils.GetCurrBg ();
     if (Bravivio.Utils.IsRandomBG ()) {
       List<int> buyIndex = new List<int>();
       for(int i = 0; i < Bravivio.Utils.GetBgCount();i ++){
@@ -105,13 +105,13 @@ public class GameManager : MonoBehaviour {
           buyIndex.Add(i);
         }
       }
-      indexBarr = buyIndex[Random.Range(0,buyIndex.Count)];
+      bgIndex = buyIndex[Random.Range(0,buyIndex.Count)];
     }
-    Bravivio.Utils.SetSelectedBgIndex (indexBarr);
-    Bravivio.Utils.SetCurrBg (indexBarr);
+    Bravivio.Utils.SetSelectedBgIndex (bgIndex);
+    Bravivio.Utils.SetCurrBg (bgIndex);
 
-    CurrPipeMat = PipeMaterials [indexBarr];
-    Camera.main.backgroundColor = PipeColors [indexBarr];
+    CurrPipeMat = PipeMaterials [bgIndex];
+    Camera.main.backgroundColor = PipeColors [bgIndex];
 
     // Countdown expiry ends the run like a crash, showing the game-over screen.
     continueTimer.onCountDownComplete += OnTimeUp;
@@ -447,8 +447,8 @@ public class GameManager : MonoBehaviour {
   }
 
   public void UpdateBgMaterial () {
-    int indexBarr = Bravivio.Utils.GetCurrBg ();
-    CurrPipeMat = PipeMaterials [indexBarr];
+    int bgIndex = Bravivio.Utils.GetCurrBg ();
+    CurrPipeMat = PipeMaterials [bgIndex];
     Camera.main.backgroundColor = PipeColors [Bravivio.Utils.GetCurrBg ()];
 
     for (int i = 0; i < pipeRegion.childCount; i++) {

@@ -25,7 +25,7 @@ public class Player : MonoBehaviour {
   /// Same random-owned selection as backgrounds; at least one owned ball is required.
   /// </summary>
   public void UpdateBallMaterial () {
-    int indexBarr = Utils.GetCurrBall ();
+    int ballIndex = Utils.GetCurrBall ();
     if (Utils.IsRandomBall ()) {
       List<int> buyIndex = new List<int> ();
       for (int i = 0; i < Utils.GetBallCount (); i++) {
@@ -33,11 +33,11 @@ public class Player : MonoBehaviour {
           buyIndex.Add (i);
         }
       }
-      indexBarr = buyIndex [Random.Range (0, buyIndex.Count)];
+      ballIndex = buyIndex [Random.Range (0, buyIndex.Count)];
     }
-    Utils.SetSelectedBallIndex (indexBarr);
-    Utils.SetCurrBall (indexBarr);
-    GetComponent <Renderer> ().material = materials [indexBarr];
+    Utils.SetSelectedBallIndex (ballIndex);
+    Utils.SetCurrBall (ballIndex);
+    GetComponent <Renderer> ().material = materials [ballIndex];
   }
 
   void FixedUpdate () {
@@ -108,8 +108,8 @@ public class Player : MonoBehaviour {
     this.gameObject.SetActive (false);
     for (int i = 0; i < 15; i++) {
       GameObject go = Instantiate (explodePrefab) as GameObject;
-      int indexBarr = Utils.GetSelectedBallIndex ();
-      go.GetComponent <Renderer> ().material = materials [indexBarr];
+      int ballIndex = Utils.GetSelectedBallIndex ();
+      go.GetComponent <Renderer> ().material = materials [ballIndex];
       Vector3 dir = new Vector3 (UnityEngine.Random.Range (-1f, 1f), UnityEngine.Random.Range (0f, 1f), UnityEngine.Random.Range (-1f, 1f));
       go.transform.position = pos + dir * .2f;
       go.transform.localScale = Vector3.one * 0.1f;
