@@ -47,7 +47,7 @@ public class GameManager : MonoBehaviour {
   private int score = 0;
   private int ruby = 0;
   private bool rewarded = false;
-  private bool secondChange = false;
+  private bool secondChance = false;
   private int creditedRuby = 0;
 
   public int Score {
@@ -143,7 +143,7 @@ public class GameManager : MonoBehaviour {
     creditedRuby = Ruby;
     Score = 0;
     rewarded = false;
-    secondChange = false;
+    secondChance = false;
     gameState = GameState.PLAYING;
     homePanel.SetActive (false);
     playPanel.SetActive (true);
