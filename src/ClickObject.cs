@@ -48,7 +48,7 @@ public class ClickObject : MonoBehaviour
         IntersBtn = GameObject.Find("Inters").GetComponent<Button>();
         IntersBtn.onClick.AddListener(() => OnIntersClick());
         VideoBtn = GameObject.Find("ShowVideo").GetComponent<Button>();
-        VideoBtn.onClick.AddListener(() => OnshowVideo());
+        VideoBtn.onClick.AddListener(() => OnShowVideo());
 
         //绑定分享按钮
         Button btnShare = GameObject.Find("Share").GetComponent<Button>();
@@ -110,18 +110,18 @@ public class ClickObject : MonoBehaviour
 
     void SubmitGameDataAfferent(int type)
     {
-        ASCExtraGameData SC = new ASCExtraGameData();
-        SC.dataType = type;
-        SC.roleID = "role01";
-        SC.roleName = "role01";
-        SC.roleLevel = "10";
-        SC.serverID = 1;
-        SC.serverName = "asc";
-        SC.moneyNum = 1;
+        ASCExtraGameData gameData = new ASCExtraGameData();
+        gameData.dataType = type;
+        gameData.roleID = "role01";
+        gameData.roleName = "role01";
+        gameData.roleLevel = "10";
+        gameData.serverID = 1;
+        gameData.serverName = "asc";
+        gameData.moneyNum = 1;
         // Second is 0 to 59, so at hh:mm:42 both times are "42".
-        SC.roleCreateTime = System.DateTime.Now.Second.ToString();
-        SC.roleLevelUpTime = System.DateTime.Now.Second.ToString();
-        ASCSDKInterface.Instance.SubmitGameData(SC);
+        gameData.roleCreateTime = System.DateTime.Now.Second.ToString();
+        gameData.roleLevelUpTime = System.DateTime.Now.Second.ToString();
+        ASCSDKInterface.Instance.SubmitGameData(gameData);
 
     }
 
@@ -176,11 +176,11 @@ public class ClickObject : MonoBehaviour
 
     }
 
-    void OnshowVideo()
+    void OnShowVideo()
     {
-        bool intersFlag = ASCSDKInterface.Instance.GetVideoFlag();
+        bool videoFlag = ASCSDKInterface.Instance.GetVideoFlag();
         // The video is requested only when GetVideoFlag returns true.
-        if (intersFlag == true)
+        if (videoFlag == true)
         {
             ASCSDKInterface.Instance.ShowVideo();
         }
