@@ -388,7 +388,7 @@ public class GameManager : MonoBehaviour {
   private void SpawnAPipe (int count) {
     // Pipes alternate between the two prefabs and sit 20 units apart from z -20; six pipes span
     // -20 to 80.
-    Pipe pipe = Instantiate (count % 2 == 0 ? pipe1 : pipe2, pipeRegion) as Pipe;
+    Pipe pipe = Instantiate (count % 2 == 0 ? pipe1 : pipe2, pipeRegion);
     pipe.transform.localPosition = new Vector3 (0, 0, count * 20 - 20);
 
     pipe.transform.Find ("ChildPipe").GetComponent <Renderer> ().material = CurrPipeMat;
@@ -402,7 +402,7 @@ public class GameManager : MonoBehaviour {
 
   private void SpawnABrick () {
     int i = Random.Range (0, brickPrefabs.Length);
-    Brick brick = Instantiate (brickPrefabs [i], brickRegion) as Brick;
+    Brick brick = Instantiate (brickPrefabs [i], brickRegion);
     brick.colorIndex = colorIndex;
     brick.onPassed += OnScored;
     // Each brick sits 16 units behind the previous one, or at z 50 for the first. It pops in from
@@ -414,7 +414,7 @@ public class GameManager : MonoBehaviour {
 
     // Ruby
     if (Random.Range (0, 4) == 1) {
-      Ruby ruby = Instantiate (rubyPrefab, brickRegion) as Ruby;
+      Ruby ruby = Instantiate (rubyPrefab, brickRegion);
       ruby.transform.localPosition = new Vector3 (0, -1.6f, lastBrick.transform.localPosition.z + 8);
     }
   }

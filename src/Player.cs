@@ -107,7 +107,7 @@ public class Player : MonoBehaviour {
     // runs.
     this.gameObject.SetActive (false);
     for (int i = 0; i < 15; i++) {
-      GameObject go = Instantiate (explodePrefab) as GameObject;
+      GameObject go = Instantiate (explodePrefab);
       int ballIndex = Utils.GetSelectedBallIndex ();
       go.GetComponent <Renderer> ().material = materials [ballIndex];
       Vector3 dir = new Vector3 (UnityEngine.Random.Range (-1f, 1f), UnityEngine.Random.Range (0f, 1f), UnityEngine.Random.Range (-1f, 1f));
@@ -118,7 +118,7 @@ public class Player : MonoBehaviour {
   }
 
   private void SpawnSmoke () {
-    GameObject smoke = Instantiate (smokePrefab) as GameObject;
+    GameObject smoke = Instantiate (smokePrefab);
     smoke.transform.position = transform.position + (transform.position - Vector3.zero).normalized / 10;
     smoke.transform.localScale = Vector3.one * 0.07f;
     smoke.GetComponent <Rigidbody> ().AddForce (new Vector3 (UnityEngine.Random.Range (-10f, 10f), UnityEngine.Random.Range (-10f, 10f), -200));
